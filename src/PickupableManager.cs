@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class PickupableManager : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}
