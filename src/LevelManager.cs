@@ -60,6 +60,7 @@ public class LevelManager : MonoBehaviour
     private void Start()
     {
         Instance = this;
+        State = GameState.Running;
 
         // The frame rate, background running and the 1280x720 fullscreen resolution are set here
         // as well as in the main menu, so the scene behaves the same when it is loaded directly.

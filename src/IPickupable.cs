@@ -1,0 +1,7 @@
+/// <summary>
+/// A pickup the player takes by walking into its trigger.
+/// </summary>
+public interface IPickupable
+{
+    void OnPickup(PlayerController pickuper);
+}
