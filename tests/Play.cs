@@ -29,6 +29,18 @@ public abstract class Play : IDisposable
         Assert.Equal("MainScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
     }
 
+    /// <summary>An enemy of the first wave, put where WaveSpawner would, standing still.</summary>
+    protected static Enemy Spawn(int kind, float x, float z = 0, float health = 100)
+    {
+        var enemy = UnityEngine.Object.Instantiate(Find<WaveSpawner>().waves[0].enemy[kind], new Vector3(x, 0, z), Quaternion.identity).GetComponent<Enemy>();
+        enemy.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = 0;
+        enemy.MaxHealth = enemy.Health = health;
+        return enemy;
+    }
+
+    protected static void Kill(Enemy enemy, Targetable damager = null) =>
+        enemy.ApplyDamage(100000, Vector3.right, enemy.transform.position, Weapon.WeaponType.Pistol, damager);
+
     protected static T Find<T>() => UnityEngine.Object.FindObjectOfType<T>();
     protected static T[] FindAll<T>() => UnityEngine.Object.FindObjectsOfType<T>();
     protected static T Named<T>(string name) where T : Component => FindAll<T>().First(c => c.name == name);

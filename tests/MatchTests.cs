@@ -1,0 +1,194 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+/// <summary>Jobs 7, 8, 9, 12 and 14, and the drop of job 6: waves, golems, snowmen, score, game over.</summary>
+public class MatchTests : Play
+{
+    LevelManager Level => Find<LevelManager>();
+    WaveSpawner Waver => Find<WaveSpawner>();
+
+    void KillWave()
+    {
+        foreach (var e in FindAll<Enemy>().Where(e => !e.IsDead)) Kill(e);
+    }
+
+    [Fact]
+    public void WavesSpawnWithQuotesCountDownAndEndWithTheBoss()
+    {
+        StartMatch();
+        Assert.Equal("NEXT WAVE: 04", Waver.NextWaveText.text);
+        Host.Run("wait 4.9");
+        var enemy = Assert.Single(FindAll<Enemy>());
+        Assert.Contains(Waver.spawnPoints, p => Vector3.Distance(p.position, enemy.transform.position) < 0.5f);
+        Assert.Contains(EnemySpeech.Instance.Text.text, EnemySpeech.Instance.Quotes);
+        Host.Run("wait 2");
+        foreach (var e in FindAll<UnityEngine.AI.NavMeshAgent>()) e.speed = 0;
+        Host.Run("wait 1.5");
+        Assert.Contains(SantaSpeechCanvas.Instance.Text.text, SantaSpeechCanvas.Instance.Quotes);
+        Assert.Equal("Wave 1 - 3/3", Level.WaveInfoPrinter.text);
+
+        Kill(FindAll<Enemy>()[0]);
+        Host.Run("wait 1.1");
+        Assert.Equal("Wave 1 - 2/3", Level.WaveInfoPrinter.text);
+        Assert.Equal(WaveSpawner.SpawnState.WAITING, Waver.State);
+        for (int wave = 2; wave <= 3; wave++)
+        {
+            KillWave();
+            Host.Run("wait 2");
+            Assert.StartsWith("NEXT WAVE", Waver.NextWaveText.text);
+            Assert.Equal(wave, Waver.NextWave);
+            Host.Run("wait 9");
+            Assert.Equal(WaveSpawner.SpawnState.WAITING, Waver.State);
+        }
+        Assert.False(Waver.Boss.activeSelf);
+        KillWave();
+        Host.Run("wait 2");
+        Assert.True(Waver.Boss.activeSelf);
+        Assert.All(Find<PlayerController>().Weapons.WeaponList, w => Assert.True(w.InfiniteAmmo));
+    }
+
+    [Fact]
+    public void AboutHalfTheWavesHaveOneElite()
+    {
+        int elites = 0, waves = 0;
+        for (int seed = 0; seed < 12; seed++, waves++)
+        {
+            Random.InitState(seed);
+            Host = new Example.Host(echo: false);
+            StartMatch();
+            Host.Run("wait 7");
+            int count = FindAll<Elite>().Length;
+            Assert.InRange(count, 0, 1);
+            elites += count;
+        }
+        Assert.InRange(elites, 2, waves - 2);
+    }
+
+    [Fact]
+    public void GolemThrowsSnowballsAtItsTargetTurnsOnItsAttackerAndDiesAsARagdoll()
+    {
+        StartMatch();
+        var golem = (Golem)Spawn(0, 6);
+        golem.Target = Find<PlayerController>().transform;
+        Host.Run("wait 1.2");
+        Assert.True(Find<PlayerController>().Health < 100);
+
+        var building = FindAll<BuildingLocator>()[0];
+        golem.Target = building.transform;
+        Kill(golem, building);
+        Assert.Same(building.transform, golem.Target);
+        Host.Run("wait 0.1");
+        Assert.True(golem.IsDead);
+        Assert.False(golem.GetComponent<Animator>().enabled);
+        Assert.All(golem.GetComponent<Ragdoll>().ragdoolbodies, b => Assert.False(b.isKinematic));
+        Assert.Equal("Kills: 1", Level.KillsTextMenu.text);
+        Level.State = LevelManager.GameState.Prematch;
+        Host.Run("wait 45");
+        Assert.False(golem);
+    }
+
+    [Fact]
+    public void GolemTurnsOnWhoeverHurtsIt()
+    {
+        StartMatch();
+        var golem = Spawn(0, 6, 0, 1000);
+        golem.Target = FindAll<BuildingLocator>()[0].transform;
+        golem.ApplyDamage(10, Vector3.right, golem.transform.position, Weapon.WeaponType.Pistol, Find<PlayerController>());
+        Assert.Same(Find<PlayerController>().transform, golem.Target);
+    }
+
+    [Fact]
+    public void SnowmanWalksToItsTargetAndBlowsUpHurtingWhatIsAround()
+    {
+        StartMatch();
+        var snowman = (Snowman)Spawn(1, 8);
+        snowman.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = 4;
+        Host.Run("wait 0.1");
+        snowman.Target = Find<PlayerController>().transform;
+        Host.Run("wait 3");
+        Assert.False(snowman);
+        Assert.Equal(75, Find<PlayerController>().Health);
+        Assert.Equal("Kills: 0", Level.KillsTextMenu.text);
+    }
+
+    [Fact]
+    public void SnowmanKilledCountsDropsAndFallsApart()
+    {
+        StartMatch();
+        var snowman = Spawn(1, 8);
+        snowman.DropPercent = 100;
+        Kill(snowman);
+        Assert.True(snowman.IsDead);
+        Assert.All(snowman.GetComponentsInChildren<Rigidbody>(), b => Assert.False(b.isKinematic));
+        Assert.False(snowman.GetComponent<Collider>().enabled);
+        var drop = FindAll<Transform>().Single(t => t.name.EndsWith("Pickup(Clone)") || t.name == "HealthPack(Clone)");
+        Assert.Equal(snowman.transform.position, drop.position);
+        Host.Run("wait 0.1");
+        Assert.Equal("Kills: 1", Level.KillsTextMenu.text);
+    }
+
+    [Fact]
+    public void QuickKillsChainIntoACombo()
+    {
+        StartMatch();
+        var enemies = new[] { Spawn(0, 6), Spawn(0, 7), Spawn(0, 8), Spawn(0, 9) };
+        Kill(enemies[0]);
+        Assert.Equal("100", Level.ScorePrinterText.text);
+        Host.Run("wait 1");
+        Kill(enemies[1]);
+        Assert.Equal("200(1)", Level.ScorePrinterText.text);
+        Assert.Equal(300, Level.Score);
+        Assert.Equal(Color.white, Level.ScorePrinterText.color);
+        Host.Run("wait 1.6");
+        Kill(enemies[2]);
+        Assert.Equal("100", Level.ScorePrinterText.text);
+        Assert.Equal(400, Level.Score);
+        Host.Run("wait 0.1");
+        Assert.Equal("400", Level.TotalScoreText.text);
+        Assert.Equal("Score: 400", Level.ScoreTextMenu.text);
+    }
+
+    [Fact]
+    public void DeathFreezesTheGameShowsThePanelAndSavesABeatenBestScore()
+    {
+        StartMatch();
+        Kill(Spawn(0, 8));
+        var player = Find<PlayerController>();
+        player.ApplyDamage(150, Vector3.zero);
+        Assert.True(player.IsDestroyed);
+        Assert.False(Find<IKManager>().ikActive);
+        Assert.Equal(100, PlayerPrefs.GetFloat("BestScore"));
+        Host.Run("wait 2.9");
+        Assert.False(Level.GameOverPanel.activeSelf);
+        Host.Run("wait 0.2");
+        Assert.True(Level.GameOverPanel.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal("BestScore: 100", Level.BestScoreTextMenu.text);
+
+        Host.Run("click Restart\nwait 0.1");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Equal("Wave 1 - 0/3", Find<LevelManager>().WaveInfoPrinter.text);
+        Find<PlayerController>().ApplyDamage(150, Vector3.zero);
+        Assert.Equal(100, PlayerPrefs.GetFloat("BestScore"));
+        Host.Run("wait 3.5\nclick MainMenu\nwait 0.1");
+        Assert.Equal("MainMenu", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndClosePauseLetsItRun()
+    {
+        StartMatch();
+        Host.Run("click Pause\nwait 0.1");
+        Assert.True(Level.GameOverPanel.activeSelf);
+        Assert.Equal(0, Time.timeScale);
+        Host.Run("wait 1\nclick ClosePause\nwait 0.5");
+        Assert.Equal(1, Time.timeScale);
+        Assert.False(Level.GameOverPanel.activeSelf);
+        Host.Run("click Audio\nwait 0.1");
+        Assert.Equal(0, AudioListener.volume);
+        Assert.Equal(0, PlayerPrefs.GetInt("Audio"));
+    }
+}
