@@ -75,7 +75,7 @@ namespace Example
 
             var crate = Obj("Crate", null, -3, 0, 0);
             crate.Body(drag: 2);
-            crate.Sphere(0.5f, 0.5f);
+            crate.Sphere(0.6f, 0.6f);
             crate.With<DynamicObject>();
             Prefabs.Pickup("HealthPack", null, 0, 4).With<HealthPackPickup>(h => { h.HealthAmount = 30; h.PickupClip = Clip("Heal"); });
             Prefabs.Pickup("ShotgunPickup", null, 0, -4).With<WeaponPickup>(w => { w.WeaponIndex = 1; w.PickupClip = Clip("Reload"); });

@@ -26,8 +26,8 @@ public class AspectRatioSetter : MonoBehaviour
             camera.aspect = Ratio;
         }
 
-		// Any zero field, even an x or y of zero, leaves the camera's rect unchanged.
-		if (Rect.x != 0 && Rect.y != 0 && Rect.width != 0 && Rect.height != 0)
+		// A zero width or height leaves the camera's rect unchanged.
+		if (Rect.width != 0 && Rect.height != 0)
 		{
 			camera.rect = Rect;
 		}

@@ -35,9 +35,9 @@ public class Building : MonoBehaviour
                 health = MaxHealth;
             }
 
-            // Only a value below zero destroys the building and marks every locator destroyed;
+            // A value of zero or below destroys the building and marks every locator destroyed;
             // health is then clamped to zero.
-            if (health < 0)
+            if (health <= 0)
             {
                 IsDestroyed = true;
                 Locators.ForEach(x => x.IsDestroyed = true);

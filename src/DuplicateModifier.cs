@@ -78,7 +78,7 @@ public class DuplicateModifier : EliteModifier
 
         renderer.SetPosition(elites.Count, new Vector3(transform.position.x, 1, transform.position.z));
 
-        // Every 0.5 s a ray runs from each chain point toward the next, with no length limit; a
+        // Every 0.5 s a ray runs along each segment of the chain, as long as that segment; a
         // player it hits first takes Damage.
         if (tickTimer > 0)
         {
@@ -88,22 +88,13 @@ public class DuplicateModifier : EliteModifier
         {
             tickTimer = 0.5f;
 
-            // Starting at 1 skips the segment that leaves point 0.
-            for (int i = 1; i < renderer.positionCount; i++)
+            for (int i = 0; i < renderer.positionCount - 1; i++)
             {
-                Ray ray;
-
-                if (i == renderer.positionCount - 1)
-                {
-                    ray = new Ray(renderer.GetPosition(i), renderer.GetPosition(0) - renderer.GetPosition(i));
-                }
-                else
-                {
-                    ray = new Ray(renderer.GetPosition(i), renderer.GetPosition(i + 1) - renderer.GetPosition(i));
-                }
+                Vector3 segment = renderer.GetPosition(i + 1) - renderer.GetPosition(i);
+                Ray ray = new Ray(renderer.GetPosition(i), segment);
                 RaycastHit hit;
 
-                if (Physics.Raycast(ray, out hit))
+                if (Physics.Raycast(ray, out hit, segment.magnitude))
                 {
                     PlayerController player = hit.collider.GetComponent<PlayerController>();
                     if (player)

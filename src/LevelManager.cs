@@ -115,7 +115,7 @@ public class LevelManager : MonoBehaviour
             lastPoints = enemy.ScoreValue;
         }
 
-        // Percentual(70) returns true for 71 of the 100 possible rolls.
+        // Percentual(70) returns true for 70 of the 100 possible rolls.
         if (Utility.Percentual(70))
         {
             QuotesManager.Instance.PlayQuote();
@@ -229,10 +229,9 @@ public class LevelManager : MonoBehaviour
 
         RestartButton.SetActive(false);
         ContinueButton.SetActive(true);
-        // TopDifficulty is set from the selected level, not raised, so winning a lower level can
-        // also lower it.
-        GameManager.TopDifficulty = GameManager.SelectedDifficulty + 1;
-        GameManager.SelectedDifficulty = GameManager.TopDifficulty;
+        // Winning unlocks the next level and never lowers TopDifficulty; the next level is selected.
+        GameManager.TopDifficulty = Mathf.Max(GameManager.TopDifficulty, GameManager.SelectedDifficulty + 1);
+        GameManager.SelectedDifficulty = GameManager.SelectedDifficulty + 1;
         SantaSpeechCanvas.Instance.PlayQuote("WE DID A GREAT JOB DUDE!! YOU ARE HIRED FULL TIME!! HO-HO-HO SANTA IS COMING... TO TOWN...",5, () => {
 
             SantaSpeechCanvas.Instance.PlayQuote("HA-HA-HA DO YOU REALLY THINK IT IS SOOO EASY. YOU GUYS ARE REALLY DELUSIONAL",5, () => {

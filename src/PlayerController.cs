@@ -15,12 +15,12 @@ public class PlayerController : Targetable
     public float Health
     {
         get { return health; }
-        // The setter clamps health to the range 0 to MaxHealth. Dead() fires only when the value
-        // goes below zero, so damage that lands exactly on 0 does not end the game.
+        // The setter clamps health to the range 0 to MaxHealth. Dead() fires when the value
+        // reaches zero or below.
         set
         {
             health = value;
-            if(health < 0)
+            if(health <= 0)
             {
                 health = 0;
                 Dead();

@@ -8,13 +8,12 @@ public static class Utility
     private static System.Random rng = new System.Random();
 
     /// <summary>
-    /// Rolls an integer from 0 to 99 and includes the bound, so Percentual(value) succeeds value+1
-    /// times out of 100.
+    /// Rolls an integer from 0 to 99, so Percentual(value) succeeds value times out of 100.
     /// </summary>
     public static bool Percentual(float value)
     {
         var result = UnityEngine.Random.Range(0,100);
-        return result <= value;
+        return result < value;
     }
     /// <summary>
     /// A Fisher-Yates shuffle that changes the list in place and returns the same list.

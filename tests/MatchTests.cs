@@ -131,6 +131,19 @@ public class MatchTests : Play
     }
 
     [Fact]
+    public void DropPercentIsTheChanceInAHundred()
+    {
+        StartMatch();
+        for (int i = 0; i < 300; i++)
+        {
+            var enemy = Spawn(1, 30, i);
+            enemy.DropPercent = 0;
+            Kill(enemy);
+        }
+        Assert.Empty(FindAll<IPickupable>().Where(p => ((Component)p).name.EndsWith("(Clone)")));
+    }
+
+    [Fact]
     public void QuickKillsChainIntoACombo()
     {
         StartMatch();
@@ -157,7 +170,7 @@ public class MatchTests : Play
         StartMatch();
         Kill(Spawn(0, 8));
         var player = Find<PlayerController>();
-        player.ApplyDamage(150, Vector3.zero);
+        player.ApplyDamage(100, Vector3.zero);
         Assert.True(player.IsDestroyed);
         Assert.False(Find<IKManager>().ikActive);
         Assert.Equal(100, PlayerPrefs.GetFloat("BestScore"));
