@@ -105,12 +105,13 @@ namespace Example
                     TextMeshProUGUI t when t.enabled => "TMP " + c.name + ": " + t.text,
                     Image i when i.enabled && i.type == Image.Type.Filled => "Bar " + c.name + ": " + i.fillAmount.ToString("0.00"),
                     Toggle t => "Toggle " + c.name + ": " + (t.isOn ? "on" : "off"),
-                    Dropdown d => "Dropdown " + c.name + ": " + (d.options.Count > 0 ? d.options[d.value].text : "") + " of " + string.Join(", ", d.options.Select(o => o.text)),
+                    Dropdown d => "Dropdown " + c.name + ": " + (d.options.Count > 0 ? d.options[d.value].text : "") + " (options: " + string.Join(", ", d.options.Select(o => o.text)) + ")",
                     PlayerController p => "Player " + c.name + ": " + p.transform.position + " health " + p.Health + "/" + p.MaxHealth,
                     Enemy e when !e.IsDead => e.GetType().Name + (e.GetComponent<Elite>() ? " (elite) " : " ") + c.name + ": " + e.transform.position + " health " + e.Health + "/" + e.MaxHealth,
                     Building b => "Building " + c.name + ": health " + b.Health + "/" + b.MaxHealth + (b.IsDestroyed ? " destroyed" : ""),
                     LastSanta s => "LastSanta " + c.name + ": " + s.transform.position + " health " + s.Health + "/" + s.MaxHealth,
                     IPickupable _ => "Pickup " + c.name + ": " + c.transform.position,
+                    DynamicObject _ when c.transform.parent == null => "Body " + c.name + ": " + c.transform.position,
                     _ => null,
                 };
                 if (v != null) sb.AppendLine(v);

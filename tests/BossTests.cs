@@ -6,14 +6,10 @@ using Xunit;
 /// <summary>Jobs 11 and 15: the boss and the win.</summary>
 public class BossTests : Play
 {
-    PlayerController Player => Find<PlayerController>();
-    LevelManager Level => Find<LevelManager>();
-
     /// <summary>The boss as WaveSpawner brings it after the last wave, at x on the enemies' side.</summary>
     Boss Begin(float x)
     {
-        StartMatch();
-        Level.State = LevelManager.GameState.Prematch;
+        StartMatchWithoutWaves();
         var boss = Find<WaveSpawner>().Boss;
         boss.transform.position = new Vector3(x, 0, 0);
         boss.SetActive(true);

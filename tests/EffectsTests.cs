@@ -6,18 +6,10 @@ using Xunit;
 /// <summary>Job 17: effects and pools, each where the game uses it.</summary>
 public class EffectsTests : Play
 {
-    PlayerController Player => Find<PlayerController>();
-
-    void Begin()
-    {
-        StartMatch();
-        Find<LevelManager>().State = LevelManager.GameState.Prematch;
-    }
-
     [Fact]
     public void CamerasAndBillboards()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var minimap = Named<Camera>("MinimapCamera");
         Assert.Equal(1f, minimap.aspect);
         Assert.Equal((0.75f, 0f, 0.25f, 0.25f), (minimap.rect.x, minimap.rect.y, minimap.rect.width, minimap.rect.height));
@@ -33,7 +25,7 @@ public class EffectsTests : Play
     [Fact]
     public void PickupsSpinAndThePickupPoolHandsOutEveryEntry()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var pack = Find<HealthPackPickup>().transform;
         float angle = pack.eulerAngles.y;
         Host.Run("wait 0.5");
@@ -45,7 +37,7 @@ public class EffectsTests : Play
     [Fact]
     public void ImpactsPlayWithAPitchSpreadAndGoBackToTheirPoolToBeReused()
     {
-        Begin();
+        StartMatchWithoutWaves();
         Host.Run("aim 1 0\nwait 0.05\naim 0 0");
         var impact = FindAll<DecalRecyclator>().Single(d => d.name == "Impact(Clone)");
         var audio = impact.GetComponent<AudioSource>();
@@ -62,7 +54,7 @@ public class EffectsTests : Play
     [Fact]
     public void FootstepsPlayEachStepLength()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var steps = new HashSet<AudioSource>();
         Host.Run("move 1 0");
         for (int i = 0; i < 30; i++)
@@ -76,7 +68,7 @@ public class EffectsTests : Play
     [Fact]
     public void RagdollAndLooseBodiesArePushedByHits()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var golem = Spawn(0, 6, 0, 40);
         Host.Run("aim 0 -1\nwait 0.7\naim 0 0");
         var pelvis = golem.GetComponent<Ragdoll>().Pelvis;
@@ -90,7 +82,7 @@ public class EffectsTests : Play
     [Fact]
     public void PotsGrowThenTickDamageOnAPlayerInRange()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var pot = (GameObject)Object.Instantiate(Resources.Load("FirePot"), Vector3.zero, Quaternion.identity);
         Host.Run("wait 0.3");
         Assert.Equal(100, Player.Health);
@@ -103,7 +95,7 @@ public class EffectsTests : Play
     [Fact]
     public void DamageTriggerHurtsOncePerEntry()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var boss = Find<WaveSpawner>().Boss.GetComponent<Boss>();
         var trigger = boss.DamageTrigger;
         boss.transform.position = new Vector3(0, 0, -1.5f);
@@ -124,7 +116,7 @@ public class EffectsTests : Play
     [Fact]
     public void ExplosivePackBlowsUpAfterItsDurationHurtingPlayersInRange()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var pack = Object.Instantiate(Find<WaveSpawner>().Boss.GetComponent<Boss>().PackPrefab, new Vector3(2, 0, 0), Quaternion.identity);
         Host.Run("wait 1.9");
         Assert.Equal(100, Player.Health);
@@ -137,7 +129,7 @@ public class EffectsTests : Play
     [Fact]
     public void BloodDecalsAreCappedTheOldestReusedAndPlacedUnderTheHit()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var pool = BloodDecalPool.Instance;
         var decals = Enumerable.Range(0, pool.BloodLimit).Select(_ => pool.Get()).ToList();
         Assert.Equal(pool.BloodLimit, decals.Distinct().Count());

@@ -5,8 +5,6 @@ using Xunit;
 /// <summary>Job 10: elites and their eight modifiers.</summary>
 public class EliteTests : Play
 {
-    PlayerController Player => Find<PlayerController>();
-
     /// <summary>A still snowman made elite as WaveSpawner does, tried again until Elite picks
     /// modifier T; the other two are kept quiet.</summary>
     Enemy EliteWith<T>(float x = 6, float z = 0) where T : EliteModifier
@@ -42,8 +40,7 @@ public class EliteTests : Play
 
     void Begin()
     {
-        StartMatch();
-        Find<LevelManager>().State = LevelManager.GameState.Prematch;
+        StartMatchWithoutWaves();
         Player.MaxHealth = 100000;
         Player.Health = 100000;
     }

@@ -7,7 +7,6 @@ using Xunit;
 /// <summary>Jobs 7, 8, 9, 12 and 14, and the drop of job 6: waves, golems, snowmen, score, game over.</summary>
 public class MatchTests : Play
 {
-    LevelManager Level => Find<LevelManager>();
     WaveSpawner Waver => Find<WaveSpawner>();
 
     void KillWave()
@@ -140,7 +139,7 @@ public class MatchTests : Play
             enemy.DropPercent = 0;
             Kill(enemy);
         }
-        Assert.Empty(FindAll<IPickupable>().Where(p => ((Component)p).name.EndsWith("(Clone)")));
+        Assert.DoesNotContain(FindAll<IPickupable>(), p => ((Component)p).name.EndsWith("(Clone)"));
     }
 
     [Fact]

@@ -41,6 +41,16 @@ public abstract class Play : IDisposable
     protected static void Kill(Enemy enemy, Targetable damager = null) =>
         enemy.ApplyDamage(100000, Vector3.right, enemy.transform.position, Weapon.WeaponType.Pistol, damager);
 
+    /// <summary>MainScene with the spawner held, as before the match runs.</summary>
+    protected void StartMatchWithoutWaves()
+    {
+        StartMatch();
+        Level.State = LevelManager.GameState.Prematch;
+    }
+
+    protected static PlayerController Player => Find<PlayerController>();
+    protected static LevelManager Level => Find<LevelManager>();
+
     protected static T Find<T>() => UnityEngine.Object.FindObjectOfType<T>();
     protected static T[] FindAll<T>() => UnityEngine.Object.FindObjectsOfType<T>();
     protected static T Named<T>(string name) where T : Component => FindAll<T>().First(c => c.name == name);

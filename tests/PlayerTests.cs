@@ -5,7 +5,6 @@ using Xunit;
 /// <summary>Jobs 4 to 6: the player, the weapons and the pickups.</summary>
 public class PlayerTests : Play
 {
-    PlayerController Player => Find<PlayerController>();
     WeaponManager Weapons => Player.Weapons;
 
     [Fact]

@@ -5,18 +5,10 @@ using Xunit;
 /// <summary>Jobs 13 and 16: buildings, Last Santa and the speech bubbles.</summary>
 public class VillageTests : Play
 {
-    LevelManager Level => Find<LevelManager>();
-
-    void Begin()
-    {
-        StartMatch();
-        Level.State = LevelManager.GameState.Prematch;
-    }
-
     [Fact]
     public void BuildingDamageShowsInBarIconAndEffects()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var building = Named<Building>("Building1");
         building.Locators[0].ApplyDamage(150, Vector3.zero);
         Host.Run("wait 0.1");
@@ -33,7 +25,7 @@ public class VillageTests : Play
     [Fact]
     public void ABuildingAtZeroIsDestroyedAndNoLongerATarget()
     {
-        Begin();
+        StartMatchWithoutWaves();
         var building = Named<Building>("Building1");
         building.Locators[0].ApplyDamage(300, Vector3.zero);
         Assert.True(building.IsDestroyed);
@@ -48,7 +40,7 @@ public class VillageTests : Play
     [Fact]
     public void WhenAllBuildingsAreDownLastSantaComesOnceAndItsDeathEndsTheGame()
     {
-        Begin();
+        StartMatchWithoutWaves();
         foreach (var b in FindAll<Building>()) b.ApplyDamage(1000);
         Host.Run("wait 0.1");
         Assert.StartsWith("Ops...", EnemySpeech.Instance.Text.text);
@@ -73,7 +65,7 @@ public class VillageTests : Play
     [Fact]
     public void SpeechBubblesOpenAndCloseAndThePlayerQuoteFollows()
     {
-        Begin();
+        StartMatchWithoutWaves();
         EnemySpeech.Instance.PlayQuote("", 1, true);
         Host.Run("wait 0.5");
         Assert.Equal(1f, EnemySpeech.Instance.transform.localScale.x, 2);
