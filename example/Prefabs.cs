@@ -128,7 +128,7 @@ namespace Example
                 g.HealthBar = go.GetComponentInChildren<UnityEngine.UI.Image>(true);
                 g.SnowBall = snowball; g.ScoreValue = 100;
             });
-            Stats(golem, 100, 10, 3.5f, 30);
+            Stats(golem, 100, 5, 3.5f, 30);
         }
 
         static void SnowmanParts()
@@ -147,7 +147,7 @@ namespace Example
                 s.ChaseDistance = 20; s.Gfx = SnowmanBlast; s.ScoreValue = 100;
                 s.HealthBar = go.GetComponentInChildren<UnityEngine.UI.Image>(true);
             });
-            Stats(snowman, 60, 25, 4, 30);
+            Stats(snowman, 60, 15, 4, 30);
         }
 
         /// <summary>What the elite modifiers load from Resources, each in its plainest working form.</summary>

@@ -214,7 +214,7 @@ namespace Example
                 b.DieParticles = Particles("DieParticles", go.transform).gameObject; b.DieParticles.SetActive(false);
                 b.ChargeLocator = Obj("ChargeLocator", go.transform, active: false);
                 b.MinimapIcon = Img("MinimapIcon", go.transform);
-                b.MaxHealth = 800; b.Damage = 20; b.MovementSpeed = 3; b.ScoreValue = 1000;
+                b.MaxHealth = 400; b.Damage = 20; b.MovementSpeed = 3; b.ScoreValue = 1000;
             });
             return go;
         }
@@ -233,8 +233,8 @@ namespace Example
                 w.waves = new[]
                 {
                     new WaveSpawner.Wave { name = "Wave 1", enemy = enemies, count = 3, rate = 2 },
-                    new WaveSpawner.Wave { name = "Wave 2", enemy = enemies, count = 4, rate = 1 },
-                    new WaveSpawner.Wave { name = "Wave 3", enemy = enemies, count = 5, rate = 1.5f },
+                    new WaveSpawner.Wave { name = "Wave 2", enemy = enemies, count = 3, rate = 1 },
+                    new WaveSpawner.Wave { name = "Wave 3", enemy = enemies, count = 4, rate = 1.5f },
                 };
             });
         }

@@ -137,7 +137,7 @@ public class EliteTests : Play
         Assert.Equal(750, elite.MaxHealth);
         Assert.Equal(750, elite.Health);
         Assert.Equal(6, elite.MovementSpeed);
-        Assert.Equal(37.5f, elite.Damage);
+        Assert.Equal(22.5f, elite.Damage);
     }
 
     [Fact]

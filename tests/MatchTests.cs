@@ -109,7 +109,7 @@ public class MatchTests : Play
         snowman.Target = Find<PlayerController>().transform;
         Host.Run("wait 3");
         Assert.False(snowman);
-        Assert.Equal(75, Find<PlayerController>().Health);
+        Assert.Equal(85, Find<PlayerController>().Health);
         Assert.Equal("Kills: 0", Level.KillsTextMenu.text);
     }
 
