@@ -112,17 +112,17 @@ namespace Example
             var pistol = Weapon<Pistol>("Pistol", weapons.transform, true);
             pistol.InfiniteAmmo = true; pistol.ShotRange = 30; pistol.Damage = 25; pistol.CritChange = 10; pistol.FireRate = 0.25f;
             pistol.DefaultImpact = Prefabs.Impact;
-            Parts(pistol, (p, s, sp, d, r, l, c) => { p.Particles = s; p.SparkParticles = sp; p.ShotPosition = d; p.MyGfxDrop = r; p.RightIk = l; p.LeftIk = c; });
+            (pistol.Particles, pistol.SparkParticles, pistol.ShotPosition, pistol.MyGfxDrop, pistol.RightIk, pistol.LeftIk) = Parts(pistol.transform);
             pistol.ShotClip = Clip("PistolShot");
             var shotgun = Weapon<Shotgun>("Shotgun", weapons.transform, false);
             shotgun.MaxAmmo = 8; shotgun.ShotCount = 6; shotgun.ShotRadius = 8; shotgun.Damage = 15; shotgun.CritChange = 10; shotgun.FireRate = 0.7f;
             shotgun.bulletPrefab = Prefabs.Pellet; shotgun.DefaultImpact = Prefabs.Impact; shotgun.Type = global::Weapon.WeaponType.Shotgun;
-            Parts(shotgun, (p, s, sp, d, r, l, c) => { p.Particles = s; p.SparkParticles = sp; p.ShotPosition = d; p.MyGfxDrop = r; p.RightIk = l; p.LeftIk = c; });
+            (shotgun.Particles, shotgun.SparkParticles, shotgun.ShotPosition, shotgun.MyGfxDrop, shotgun.RightIk, shotgun.LeftIk) = Parts(shotgun.transform);
             shotgun.ShotClip = Clip("ShotgunShot");
             var launcher = Weapon<GrenadeLauncher>("GrenadeLauncher", weapons.transform, false);
             launcher.MaxAmmo = 5; launcher.Damage = 60; launcher.CritChange = 10; launcher.FireRate = 1; launcher.RandomPitch = 0.1f;
             launcher.bulletPrefab = Prefabs.Grenade; launcher.Type = global::Weapon.WeaponType.GrenadeLauncher;
-            Parts(launcher, (p, s, sp, d, r, l, c) => { p.Particles = s; p.SparkParticles = sp; p.ShotPosition = d; p.MyGfxDrop = r; p.RightIk = l; p.LeftIk = c; });
+            (launcher.Particles, launcher.SparkParticles, launcher.ShotPosition, launcher.MyGfxDrop, launcher.RightIk, launcher.LeftIk) = Parts(launcher.transform);
             launcher.ShotClip = Clip("GrenadeShot");
 
             manager.WeaponList = new global::Weapon[] { pistol, shotgun, launcher };
@@ -159,12 +159,9 @@ namespace Example
         }
 
         /// <summary>A weapon's particles, shot position, dropped graphic and hand targets.</summary>
-        static void Parts<T>(T weapon, System.Action<T, ParticleSystem, ParticleSystem, Transform, GameObject, Transform, Transform> set) where T : Component
-        {
-            var t = weapon.transform;
-            set(weapon, Particles("Flash", t, 1), Particles("Sparks", t, 1), Obj("ShotPosition", t, 0, 1, 0.8f).transform,
-                Obj(weapon.name + "Drop", t, 0, 1, 0.5f, active: false), Obj("RightHand", t, 0.2f, 1, 0.4f).transform, Obj("LeftHand", t, -0.1f, 1, 0.6f).transform);
-        }
+        static (ParticleSystem, ParticleSystem, Transform, GameObject, Transform, Transform) Parts(Transform t) =>
+            (Particles("Flash", t, 1), Particles("Sparks", t, 1), Obj("ShotPosition", t, 0, 1, 0.8f).transform,
+                Obj(t.name + "Drop", t, 0, 1, 0.5f, active: false), Obj("RightHand", t, 0.2f, 1, 0.4f).transform, Obj("LeftHand", t, -0.1f, 1, 0.6f).transform);
 
         static void Building(int index, float x, float z, Transform hud)
         {
