@@ -158,7 +158,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => World.Log(message?.ToString());
-        public static void LogWarning(object message) => World.Log("Warning: " + message);
         public static void LogError(object message) => World.Log("Error: " + message);
     }
 
@@ -226,6 +225,5 @@ namespace UnityEngine
             Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
         public static void SetInt(string key, int value) => Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         public static void SetFloat(string key, float value) => Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
-        public static void Save() { }
     }
 }

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, VelocityChange }
 
     public class Collider : Component
     {
@@ -38,7 +38,7 @@ namespace UnityEngine
             transform.position += motion;
             if (motion == Vector3.zero) return;
             foreach (var other in Physics.Colliders().Where(c => c != this && !c.isTrigger && Physics.Touch(this, c)).ToList())
-                World.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = other, moveDirection = motion.normalized, point = other.WorldCenter });
+                World.Send(gameObject, "OnControllerColliderHit", new ControllerColliderHit { collider = other, moveDirection = motion.normalized });
         }
     }
 
@@ -54,8 +54,6 @@ namespace UnityEngine
             switch (mode)
             {
                 case ForceMode.Force: velocity += force * 0.02f / mass; break;
-                case ForceMode.Acceleration: velocity += force * 0.02f; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
                 default: velocity += force; break;
             }
         }
@@ -65,15 +63,12 @@ namespace UnityEngine
     {
         public GameObject gameObject;
         public Collider collider;
-        public Transform transform => gameObject.transform;
     }
 
     public class ControllerColliderHit
     {
         public Collider collider;
         public Vector3 moveDirection;
-        public Vector3 point;
-        public GameObject gameObject => collider.gameObject;
     }
 
     public static class Physics
