@@ -92,7 +92,7 @@ namespace Example
             var gfx = Obj("Gfx", go.transform);
             var animator = gfx.With<Animator>();
             gfx.With<IKManager>(k => k.enabled = false);
-            var body = Obj("Body", gfx.transform);
+            var body = Obj("Body", gfx.transform, 0, 1);
             var aim = Obj("Aim", go.transform);
             var aimCanvas = Obj("AimCanvas", go.transform).With<Canvas>();
             var steps = Particles("FootSteps", go.transform);
@@ -160,8 +160,8 @@ namespace Example
 
         /// <summary>A weapon's particles, shot position, dropped graphic and hand targets.</summary>
         static (ParticleSystem, ParticleSystem, Transform, GameObject, Transform, Transform) Parts(Transform t) =>
-            (Particles("Flash", t, 1), Particles("Sparks", t, 1), Obj("ShotPosition", t, 0, 1, 0.8f).transform,
-                Obj(t.name + "Drop", t, 0, 1, 0.5f, active: false), Obj("RightHand", t, 0.2f, 1, 0.4f).transform, Obj("LeftHand", t, -0.1f, 1, 0.6f).transform);
+            (Particles("Flash", t), Particles("Sparks", t), Obj("ShotPosition", t, 0, 0, 0.8f).transform,
+                Obj(t.name + "Drop", t, 0, 0, 0.5f, active: false), Obj("RightHand", t, 0.2f, 0, 0.4f).transform, Obj("LeftHand", t, -0.1f, 0, 0.6f).transform);
 
         static void Building(int index, float x, float z, Transform hud)
         {

@@ -302,9 +302,8 @@ public class LevelManager : MonoBehaviour
         ScorePrinterText.text = value;
         printerShowing = true;
 
-        var tempColor = ScorePrinterText.color;
-        tempColor.a = 1;
-        ScorePrinterText.color = tempColor;
+        color.a = 1;
+        ScorePrinterText.color = color;
 
         LeanTween.scale(ScorePrinterText.gameObject, new Vector3(1.3f, 1.3f, 1.3f), 0.1f).setEase(LeanTweenType.linear)
             .setOnComplete(() =>

@@ -40,6 +40,7 @@ public class EffectsTests : Play
         StartMatchWithoutWaves();
         Host.Run("aim 1 0\nwait 0.05\naim 0 0");
         var impact = FindAll<DecalRecyclator>().Single(d => d.name == "Impact(Clone)");
+        Assert.Equal(4f, impact.transform.position.z, 0.5f);
         var audio = impact.GetComponent<AudioSource>();
         Assert.Equal(1, audio.playCount);
         Assert.InRange(audio.pitch, 0.9f, 1.1f);

@@ -55,21 +55,12 @@ public class EliteTests : Play
         Assert.Equal(elite.MaxHealth, elite.Health);
         Assert.Equal("Skullicon", elite.MinimapIcon.sprite.name);
         Assert.Equal(3, elite.GetComponents<EliteModifier>().Length);
-        Host.Run("wait 11");
-        Assert.Contains(FindAll<Collider>(), c => c.name == "IceWall(Clone)");
-        Kill(elite);
-        Host.Run("wait 0.1");
-        Assert.DoesNotContain(FindAll<Collider>(), c => c.name == "IceWall(Clone)");
-    }
-
-    [Fact]
-    public void IceWallIsPutAtThePlayer()
-    {
-        Begin();
-        EliteWith<WallerModifier>();
         Host.Run("move 1 0\nwait 0.4\nmove 0 0\nwait 11");
         var wall = FindAll<Collider>().Single(c => c.name == "IceWall(Clone)");
         Assert.Equal(Player.transform.position, wall.transform.position);
+        Kill(elite);
+        Host.Run("wait 0.1");
+        Assert.DoesNotContain(FindAll<Collider>(), c => c.name == "IceWall(Clone)");
     }
 
     [Fact]

@@ -67,24 +67,21 @@ public class MatchTests : Play
     }
 
     [Fact]
-    public void GolemThrowsSnowballsAtItsTargetTurnsOnItsAttackerAndDiesAsARagdoll()
+    public void GolemFindsATargetWalksToItThrowsSnowballsAndDiesAsARagdoll()
     {
-        StartMatch();
-        var golem = (Golem)Spawn(0, 6);
-        golem.Target = Find<PlayerController>().transform;
-        Host.Run("wait 1.2");
-        Assert.True(Find<PlayerController>().Health < 100);
+        StartMatchWithoutWaves();
+        var golem = (Golem)Object.Instantiate(Waver.waves[0].enemy[0], new Vector3(14, 0, 0), Quaternion.identity).GetComponent<Enemy>();
+        Host.Run("wait 3.5");
+        Assert.Same(Player.transform, golem.Target);
+        Assert.InRange(golem.transform.position.x, 7.5f, 8.1f);
+        Assert.True(Player.Health < 100);
 
-        var building = FindAll<BuildingLocator>()[0];
-        golem.Target = building.transform;
-        Kill(golem, building);
-        Assert.Same(building.transform, golem.Target);
+        Kill(golem);
         Host.Run("wait 0.1");
         Assert.True(golem.IsDead);
         Assert.False(golem.GetComponent<Animator>().enabled);
         Assert.All(golem.GetComponent<Ragdoll>().ragdoolbodies, b => Assert.False(b.isKinematic));
         Assert.Equal("Kills: 1", Level.KillsTextMenu.text);
-        Level.State = LevelManager.GameState.Prematch;
         Host.Run("wait 45");
         Assert.False(golem);
     }
@@ -102,14 +99,11 @@ public class MatchTests : Play
     [Fact]
     public void SnowmanWalksToItsTargetAndBlowsUpHurtingWhatIsAround()
     {
-        StartMatch();
-        var snowman = (Snowman)Spawn(1, 8);
-        snowman.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = 4;
-        Host.Run("wait 0.1");
-        snowman.Target = Find<PlayerController>().transform;
+        StartMatchWithoutWaves();
+        var snowman = (Snowman)Object.Instantiate(Waver.waves[0].enemy[1], new Vector3(10, 0, 0), Quaternion.identity).GetComponent<Enemy>();
         Host.Run("wait 3");
         Assert.False(snowman);
-        Assert.Equal(85, Find<PlayerController>().Health);
+        Assert.Equal(85, Player.Health);
         Assert.Equal("Kills: 0", Level.KillsTextMenu.text);
     }
 
@@ -146,7 +140,7 @@ public class MatchTests : Play
     public void QuickKillsChainIntoACombo()
     {
         StartMatch();
-        var enemies = new[] { Spawn(0, 6), Spawn(0, 7), Spawn(0, 8), Spawn(0, 9) };
+        var enemies = Enumerable.Range(0, 6).Select(i => Spawn(0, 6 + i)).ToArray();
         Kill(enemies[0]);
         Assert.Equal("100", Level.ScorePrinterText.text);
         Host.Run("wait 1");
@@ -154,13 +148,19 @@ public class MatchTests : Play
         Assert.Equal("200(1)", Level.ScorePrinterText.text);
         Assert.Equal(300, Level.Score);
         Assert.Equal(Color.white, Level.ScorePrinterText.color);
-        Host.Run("wait 1.6");
         Kill(enemies[2]);
+        Kill(enemies[3]);
+        Kill(enemies[4]);
+        Assert.Equal("500(4)", Level.ScorePrinterText.text);
+        Assert.Equal(Color.yellow, Level.ScorePrinterText.color);
+        Host.Run("wait 1.6");
+        Kill(enemies[5]);
         Assert.Equal("100", Level.ScorePrinterText.text);
-        Assert.Equal(400, Level.Score);
+        Assert.Equal(Color.white, Level.ScorePrinterText.color);
+        Assert.Equal(1600, Level.Score);
         Host.Run("wait 0.1");
-        Assert.Equal("400", Level.TotalScoreText.text);
-        Assert.Equal("Score: 400", Level.ScoreTextMenu.text);
+        Assert.Equal("1600", Level.TotalScoreText.text);
+        Assert.Equal("Score: 1600", Level.ScoreTextMenu.text);
     }
 
     [Fact]

@@ -12,11 +12,14 @@ public class PlayerTests : Play
     {
         StartMatch();
         var camera = Find<CameraController>().transform.position;
-        Host.Run("move 1 0\naim 0 -1\nwait 1");
+        Spawn(0, 6, 0, 1000);
+        Host.Run("aim 0 -1\nwait 0.5");
+        Assert.True(Player.AimCanvas.enabled);
+        Assert.InRange(Player.AimCanvas.transform.position.x, 5.4f, 5.6f);
+        Host.Run("move 1 0\nwait 1");
         Assert.True(Player.transform.position.z > 4.5f);
         Assert.Equal(0f, Player.transform.position.y);
         Assert.True(Vector3.Angle(Player.BodyHolder.forward, Vector3.right) < 1f);
-        Assert.True(Player.AimCanvas.enabled);
         Assert.NotEqual(camera, Find<CameraController>().transform.position);
         Assert.Contains(FindAll<AudioSource>(), a => a.clip != null && a.clip.name.StartsWith("Step"));
     }
@@ -56,15 +59,6 @@ public class PlayerTests : Play
         Host.Run("wait 0.3");
         Assert.True(golem.IsDead);
         Assert.Equal(100, Find<LevelManager>().Score);
-    }
-
-    [Fact]
-    public void PistolLeavesAnImpactWhereItHitsNoEnemy()
-    {
-        StartMatch();
-        Host.Run("aim 1 0\nwait 0.1");
-        var impact = FindAll<DecalRecyclator>().Single(d => d.name == "Impact(Clone)");
-        Assert.Equal(4f, impact.transform.position.z, 0.5f);
     }
 
     [Fact]

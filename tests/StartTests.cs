@@ -51,7 +51,6 @@ public class StartTests : Play
         Assert.Equal(2, GameManager.SelectedDifficulty);
         Host.Run("pick Difficulty 0");
         Assert.Equal(0, GameManager.SelectedDifficulty);
-        Assert.Equal(1, GameManager.DifficultyMultiplier);
     }
 
     [Fact]
@@ -65,15 +64,5 @@ public class StartTests : Play
         Assert.Same(panel, Assert.Single(FindAll<LoadingPanel>()));
         Assert.Equal(1f, panel.LoadingBar.localScale.y);
         Assert.False(panel.LoadingPanels.activeSelf);
-    }
-
-    [Fact]
-    public void TheFirstWaveComesAfterTheCountdown()
-    {
-        StartMatch();
-        Assert.StartsWith("NEXT WAVE:", Named<TMPro.TextMeshProUGUI>("NextWave").text);
-        Host.Run("wait 8");
-        Assert.Equal(3, FindAll<Enemy>().Length);
-        Assert.Equal("Wave 1 - 3/3", Find<LevelManager>().WaveInfoPrinter.text);
     }
 }

@@ -168,7 +168,6 @@ namespace UnityEngine
         public static float deltaTime => FrameTime * timeScale;
         public static float unscaledDeltaTime => FrameTime;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static int frameCount { get; internal set; }
     }
 

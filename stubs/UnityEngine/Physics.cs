@@ -62,7 +62,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
     }
 
     public class ControllerColliderHit
@@ -98,7 +97,7 @@ namespace UnityEngine
                 if (dist > maxDistance || dist >= best) continue;
                 best = dist;
                 var point = ray.origin + ray.direction * dist;
-                hitInfo = new RaycastHit { point = point, normal = (point - c.WorldCenter).normalized, distance = dist, collider = c };
+                hitInfo = new RaycastHit { point = point, normal = (point - c.WorldCenter).normalized, collider = c };
             }
             return hitInfo.collider != null;
         }
@@ -136,8 +135,8 @@ namespace UnityEngine
                 }
                 else
                 {
-                    if (a.Live && b.Live) World.Send(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
-                    if (a.Live && b.Live) World.Send(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
+                    if (a.Live && b.Live) World.Send(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject });
+                    if (a.Live && b.Live) World.Send(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject });
                 }
             }
         }

@@ -33,7 +33,7 @@ namespace UnityEngine
             CnControls.CnInputManager.axes.Clear();
             LeanTween.tweens.Clear(); Physics.touching.Clear();
             pendingLoad = null; ActiveScene = -1;
-            Time.timeScale = 1f; Time.time = 0; Time.unscaledTime = 0; Time.frameCount = 0;
+            Time.timeScale = 1f; Time.time = 0; Time.frameCount = 0;
         }
 
         public static void Log(string message)
@@ -153,7 +153,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += Time.FrameTime;
 
             var scripts = Live().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
             foreach (var mb in scripts) if (IsLive(mb) && !mb.started) { mb.started = true; Call(mb, "Start"); }
@@ -174,7 +173,7 @@ namespace UnityEngine
                 if (d.due <= Time.time + 1e-5f) { pendingDestroys.Remove(d); DestroyNow(d.obj); }
             objects.RemoveAll(g => g.destroyed);
 
-            if (pendingLoad is var (index, op)) { pendingLoad = null; LoadNow(index); op.progress = 1f; op.isDone = true; }
+            if (pendingLoad is var (index, op)) { pendingLoad = null; LoadNow(index); op.progress = 1f; }
         }
 
         static void Guard(Action a) { try { a(); } catch (Exception e) { LogException(e); } }
@@ -331,6 +330,5 @@ namespace UnityEngine
     public class AsyncOperation
     {
         public float progress;
-        public bool isDone;
     }
 }
