@@ -107,7 +107,7 @@ public class Golem : Enemy
 
         Health -= amount;
 
-        if(Health <= 0f)
+        if(Health <= 0f && !IsDead)
         {
             PlayRandomQuote(100);
 
@@ -247,7 +247,7 @@ public class Golem : Enemy
         {
             owner.animator.SetBool("Walk", false);
 
-            if (owner.Target == null)
+            if (owner.Target == null || owner.Target.GetComponent<Targetable>().IsDestroyed)
                 return FindTargetState;
 
             // Uses straight-line distance against stoppingDistance, while the chase state uses the
@@ -342,7 +342,7 @@ public class Golem : Enemy
         {
             owner.animator.SetBool("Walk", true);
 
-            if (owner.Target == null)
+            if (owner.Target == null || owner.Target.GetComponent<Targetable>().IsDestroyed)
                 return FindState;
 
             owner.Agent.SetDestination(owner.Target.position);

@@ -20,6 +20,8 @@ public class Grenade : MonoBehaviour, IPoolable
 
     private bool exploded;
 
+    private Coroutine fuse;
+
     public Weapon.WeaponType Type;
     #endregion
 
@@ -35,7 +37,7 @@ public class Grenade : MonoBehaviour, IPoolable
         Gfx.SetActive(true);
 
         // The fuse restarts each time the pooled object is enabled.
-        StartCoroutine(Wait());
+        fuse = StartCoroutine(Wait());
     }
 
     private void OnCollisionEnter(Collision collision)
@@ -44,7 +46,7 @@ public class Grenade : MonoBehaviour, IPoolable
         if (dmg != null)
         {
             //Collided into an enemy - explode imediatly
-            StopCoroutine(Wait());
+            StopCoroutine(fuse);
             Explode();
         }
     }

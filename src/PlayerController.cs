@@ -96,16 +96,14 @@ public class PlayerController : Targetable
             return;
         }
 
-        PlayerSpeed = Vector3.Distance(transform.position,lastPos);
-        // Measured from the previous frame's position, so a turn is only visible one frame after
-        // the movement that causes it.
-        PlayerDir = (CharacterGfx.position - lastPos).normalized;
+        // Units a second over the last frame; unscaled time, so a paused frame gives 0.
+        PlayerSpeed = Vector3.Distance(transform.position,lastPos) / Time.unscaledDeltaTime;
 
         if (IsMoving)
         {
-            // Animation speed grows with distance moved per frame. Moving 0.3 units in a frame
-            // gives speed 1.
-            PlayerAnimator.speed = PlayerSpeed / 0.3f;
+            // Animation speed grows with the speed. Moving 9 units a second (0.3 units a frame
+            // at the 30 frames a second the game sets) gives speed 1.
+            PlayerAnimator.speed = PlayerSpeed / 9f;
         }
         else
         {
@@ -116,7 +114,9 @@ public class PlayerController : Targetable
 
         PlayerInput();
 
-        
+        // This frame's move, so the body turns on the frame that the movement starts.
+        PlayerDir = (CharacterGfx.position - lastPos).normalized;
+
         if (IsMoving)
         {
             if(!IsShooting)
@@ -175,10 +175,10 @@ public class PlayerController : Targetable
             angle = Vector3.Angle(CharacterGfx.forward,aimDir);
 
             // The body only turns when the aim is more than 60 degrees off. It turns RotationSpeed
-            // degrees per frame, in a direction chosen by the sign of aimDir.x.
+            // degrees per frame, toward the side of its facing that the aim is on.
             if ( angle > 60)
             {
-                if (aimDir.x < 0)
+                if (Vector3.Cross(CharacterGfx.forward, aimDir).y < 0)
                 {
                     CharacterGfx.Rotate(-(Vector3.up * RotationSpeed));
                 }

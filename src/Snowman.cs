@@ -131,8 +131,8 @@ public class Snowman : Enemy
 
         Health -= amount;
 
-        // Damage after death repeats this block, firing the kill report and drop roll again.
-        if (Health <= 0f)
+        // Damage after death skips this block, so the kill report and drop roll happen once.
+        if (Health <= 0f && !IsDead)
         {
             if (Utility.Percentual(DropPercent))
             {

@@ -135,6 +135,11 @@ public class WaveSpawner : MonoBehaviour
                 Boss.SetActive(true);
 
                 FindObjectOfType<WeaponManager>().UnlimitedAmmo();
+
+                // No wave follows the boss: with the countdown spent and the state left at
+                // SPAWNING, Update starts no spawn again.
+                state = SpawnState.SPAWNING;
+                waveCountdown = 0;
                 return;
             }
             

@@ -11,7 +11,7 @@ using UnityEngine;
 
     public void OnPickup(PlayerController pickuper)
     {
-        Utility.PlayClipAtPoint(transform.position,PickupClip,0f,0.1f,1,128,100);
+        Utility.PlayClipAtPoint(transform.position,PickupClip,0f,RandomPitch,1,128,100);
         pickuper.Weapons.UnlockWeapon(WeaponIndex);
 
         Destroy(gameObject);

@@ -47,6 +47,9 @@ public class MatchTests : Play
         Host.Run("wait 2");
         Assert.True(Waver.Boss.activeSelf);
         Assert.All(Find<PlayerController>().Weapons.WeaponList, w => Assert.True(w.InfiniteAmmo));
+        Host.Run("wait 6");
+        Assert.Equal("", Waver.NextWaveText.text);
+        Assert.DoesNotContain(FindAll<Enemy>(), e => !e.IsDead && !(e is Boss));
     }
 
     [Fact]
@@ -76,6 +79,7 @@ public class MatchTests : Play
         Assert.InRange(golem.transform.position.x, 7.5f, 8.1f);
         Assert.True(Player.Health < 100);
 
+        Kill(golem);
         Kill(golem);
         Host.Run("wait 0.1");
         Assert.True(golem.IsDead);
@@ -113,6 +117,7 @@ public class MatchTests : Play
         StartMatch();
         var snowman = Spawn(1, 8);
         snowman.DropPercent = 100;
+        Kill(snowman);
         Kill(snowman);
         Assert.True(snowman.IsDead);
         Assert.All(snowman.GetComponentsInChildren<Rigidbody>(), b => Assert.False(b.isKinematic));

@@ -27,8 +27,14 @@ public class VillageTests : Play
     {
         StartMatchWithoutWaves();
         var building = Named<Building>("Building1");
+        // One golem attacks the building, one still chases it.
+        var golems = new[] { 5, 12 }.Select(x => Spawn(0, building.transform.position.x + x, building.transform.position.z)).ToList();
+        golems.ForEach(g => g.Target = building.Locators[0].transform);
+        Host.Run("wait 0.2");
         building.Locators[0].ApplyDamage(300, Vector3.zero);
         Assert.True(building.IsDestroyed);
+        Host.Run("wait 0.1");
+        Assert.All(golems, g => Assert.False(g.Target.GetComponent<Targetable>().IsDestroyed));
         Assert.All(building.Locators, l => Assert.True(l.IsDestroyed));
         for (int i = 0; i < 40; i++) Spawn(1, 30, i);
         Host.Run("wait 0.1");
