@@ -61,7 +61,7 @@ public static class Utility
         if(randomPitch != 0)
         {
             float pitch = 1.0f;
-            source.pitch = UnityEngine.Random.Range((float)(pitch - randomPitch), (float)(pitch + randomPitch));
+            source.pitch = UnityEngine.Random.Range(pitch - randomPitch, pitch + randomPitch);
         }
 
         source.clip = hClip;
