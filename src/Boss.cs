@@ -4,10 +4,6 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
-using Color = UnityEngine.Color;
-using Quaternion = UnityEngine.Quaternion;
-using Vector3 = UnityEngine.Vector3;
-using WaitForSeconds = UnityEngine.WaitForSeconds;
 
 /// <summary>
 /// State machine: chase, then melee or ranged attack, then a 5 s wait before choosing again. After
