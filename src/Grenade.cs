@@ -25,7 +25,7 @@ public class Grenade : MonoBehaviour, IPoolable
     public Weapon.WeaponType Type;
     #endregion
 
-    #region Properties
+    #region Methods
     private void Awake()
     {
         rb = GetComponent<Rigidbody>();

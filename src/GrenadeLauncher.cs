@@ -27,7 +27,7 @@ public class GrenadeLauncher : Weapon
     public float RandomPitch;
     #endregion
 
-    #region Properties
+    #region Methods
     /// <summary>
     /// Usable with infinite ammo or at least one round left.
     /// </summary>

@@ -34,7 +34,7 @@ public class Pistol : Weapon
     public float RandomPitch = .2f;
     #endregion
 
-    #region Properties
+    #region Methods
     public override bool IsAvailable => InfiniteAmmo ? true : currentAmmo > 0 ? true : false;
 
     private void Awake()

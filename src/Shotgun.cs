@@ -37,7 +37,7 @@ public class Shotgun : Weapon
     public float RandomPitch = .2f;
     #endregion
 
-    #region Properties
+    #region Methods
     public override bool IsAvailable => InfiniteAmmo ? true : currentAmmo > 0 ? true : false;
 
     private void Awake()
