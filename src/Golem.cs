@@ -71,9 +71,9 @@ public class Golem : Enemy
     /// The argument is a chance passed to Utility.Percentual; 100 is used on death, 15 on hits and
     /// 40 on throws.
     /// </summary>
-    private void PlayRandomQuote(float random)
+    private void PlayRandomQuote(float chance)
     {
-        if (Utility.Percentual(random))
+        if (Utility.Percentual(chance))
         {
             QuotesSource.clip = RandomQuotes[Random.Range(0, RandomQuotes.Length)];
             QuotesSource.Play();
